@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="EPiImageResizeService.aspx.cs" Inherits="EPiServer.EPiImage.Services.EPiImageResizeService" %>

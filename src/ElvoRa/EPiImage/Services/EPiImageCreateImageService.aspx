@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="EPiImageCreateImageService.aspx.cs" Inherits="ElvoRa.EPiImage.Services.EPiImageCreateImageService" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="EPiImageGalleryCreateSlideService.aspx.cs" Inherits="ElvoRa.EPiImage.Services.EPiImageGalleryCreateSlideService" %>
