@@ -24,7 +24,7 @@ http {
 CONF
 fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:$((port + 1)) & fastcgi=$!
 nginx -c "$run/nginx.conf" & web=$!
-trap 'kill $fastcgi $web; rm -rf "$run"' EXIT
+trap 'kill $fastcgi $web; wait; rm -rf "$run"' EXIT
 trap exit INT TERM
 echo "Site on http://127.0.0.1:$port/"
 wait
