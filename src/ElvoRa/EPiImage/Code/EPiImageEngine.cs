@@ -38,10 +38,10 @@ namespace ElvoRa.EPiImage.Code
 			using (Image original = Image.FromStream(input))
 			{
 				Rectangle source = new Rectangle(0, 0, original.Width, original.Height);
-				double ratio = Math.Min((double)width / original.Width, (double)height / original.Height);
+				double widthRatio = (double)width / original.Width, heightRatio = (double)height / original.Height;
+				double ratio = transformation == Transformation.ScaleToFill ? Math.Max(widthRatio, heightRatio) : Math.Min(widthRatio, heightRatio);
 				if (transformation == Transformation.ScaleToFill)
 				{
-					ratio = Math.Max((double)width / original.Width, (double)height / original.Height);
 					source.Width = (int)Math.Round(width / ratio);
 					source.Height = (int)Math.Round(height / ratio);
 					source.X = (original.Width - source.Width) / 2;
