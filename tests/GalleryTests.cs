@@ -19,6 +19,11 @@ public class GalleryTests
 		Assert.Equal(stored, images.ToString());
 		property.Value = images;
 		Assert.Equal(stored, property.Value.ToString());
+
+		EPiImageGalleryImage image = new EPiImageGalleryImage(new EPiImageGalleryImage("3", "/Global/c.jpg", "Sun | sea", "/c/?a=1|2").ToString());
+		Assert.Equal("Sun | sea", image.Description);
+		Assert.Equal("3", image.ImageID);
+		Assert.Equal("/c/?a=1%7C2", image.LinkURL);
 	}
 
 	[Fact]

@@ -44,19 +44,19 @@ namespace ElvoRa.EPiImage
 		public EPiImageGalleryImage(string SerializedValue)
 		{
 			string[] imgArr = SerializedValue.Split('|');
-			if (imgArr.Length == 4)
+			if (imgArr.Length >= 4)
 			{
 				this._ImageURL = imgArr[0];
-				this._Description = imgArr[1];
-				this._ImageId = imgArr[2];
-				this._LinkURL = imgArr[3];
+				this._Description = String.Join("|", imgArr, 1, imgArr.Length - 3);
+				this._ImageId = imgArr[imgArr.Length - 2];
+				this._LinkURL = imgArr[imgArr.Length - 1];
 			}
 
 		}
 
 		public override string ToString()
 		{
-			return String.Format("{0}|{1}|{2}|{3}", ImageURL, Description, ImageID, LinkURL);
+			return String.Format("{0}|{1}|{2}|{3}", ImageURL, Description, ImageID, (LinkURL ?? "").Replace("|", "%7C"));
 		}
 	}
 
