@@ -24,18 +24,21 @@ namespace ElvoRa.EPiImage.Jobs
 			string vpp = new EPiImageEngine().GetConfig().ScaledImageCacheVPPPath;
 
 			UnifiedDirectory dir = HostingEnvironment.VirtualPathProvider.GetDirectory(vpp) as UnifiedDirectory;
-			dir.BypassAccessCheck = true;
-
-			foreach (UnifiedDirectory subDir in dir.Directories)
+			if (dir != null)
 			{
-				subDir.BypassAccessCheck = true;
-				foreach (UnifiedFile file in subDir.Files)
+				dir.BypassAccessCheck = true;
+
+				foreach (UnifiedDirectory subDir in dir.Directories)
 				{
-					iterated++;
-					if (file.Changed < DateTime.Now.AddDays(-deleteFilesOlderThan))
+					subDir.BypassAccessCheck = true;
+					foreach (UnifiedFile file in subDir.Files)
 					{
-						file.Delete();
-						deleted++;
+						iterated++;
+						if (file.Changed < DateTime.Now.AddDays(-deleteFilesOlderThan))
+						{
+							file.Delete();
+							deleted++;
+						}
 					}
 				}
 			}
