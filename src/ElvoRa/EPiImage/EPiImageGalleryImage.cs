@@ -100,10 +100,9 @@ namespace ElvoRa.EPiImage
 			get { return _Collection[index]; }
 			set
 			{
-				EPiImageGalleryImage val = (value as EPiImageGalleryImage);
-				if (val == null)
+				if (value == null)
 					throw (new ArgumentException("Must be of type EPiImageGalleryImage"));
-				_Collection[index] = val;
+				_Collection[index] = value;
 			}
 		}
 
