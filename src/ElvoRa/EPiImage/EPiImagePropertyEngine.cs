@@ -14,21 +14,20 @@ namespace ElvoRa.EPiImage
 		
 		public static string ToMappedLink(string URL)
 		{
-			string mapped;
-			if (!string.IsNullOrEmpty(URL) && EPiServer.Web.PermanentLinkMapStore.TryToPermanent(URL, out mapped))
-				return mapped;
+			string permanent;
+			if (!string.IsNullOrEmpty(URL) && EPiServer.Web.PermanentLinkMapStore.TryToPermanent(URL, out permanent))
+				return permanent;
 			else
 				return URL;
 		}
 
 		public static string FromMappedLink(string URL)
 		{
-			string permanent;
-			string strMapped = URL;
-			if (EPiServer.Web.PermanentLinkMapStore.TryToMapped(strMapped, out permanent))
-				return permanent;
+			string mapped;
+			if (EPiServer.Web.PermanentLinkMapStore.TryToMapped(URL, out mapped))
+				return mapped;
 
-			return strMapped;
+			return URL;
 		}
 	}
 }
